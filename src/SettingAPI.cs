@@ -23,7 +23,7 @@ public class OutfitInfo
 /// Serializable so Unity's JSON parsing can fill it. Field names must match the JSON keys exactly.
 /// </summary>
 [System.Serializable]
-public class SettingAPI
+public class Config
 {
     public int id;
     public string key_name;

@@ -1,0 +1,4 @@
+public interface OnPageChangeListener
+{
+    void onPageSelected(int index);
+}
