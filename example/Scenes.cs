@@ -96,7 +96,7 @@ public static class Scenes
 
         var damagePopup = Go("DamagePopup");
         damagePopup.AddComponent<RectTransform>();
-        var damageTexts = new GameObject[5];
+        var damageTexts = new GameObject[10];
         for (int i = 0; i < damageTexts.Length; i++)
         {
             damageTexts[i] = Label("DamageText", damagePopup).gameObject;

@@ -1,0 +1,45 @@
+using System.Linq;
+using DemoObserver;
+using Xunit;
+using static TestGame;
+
+public class StoreTests
+{
+    [Fact]
+    public void GunStoreShowsPagesEquipsPricesAndUnlocksARandomGun()
+    {
+        var game = new TestGame("GunStore", data => { SetPlayer(data, p => p.Coin = 300); data.ActiveGunWithId(2); });
+        var enabled = Listen(EventID.EnableGun);
+        game.Run("wait 0.5");
+        var tiles = All("ItemGun(Clone)");
+        Assert.Equal(new[] { "Pistol", "Revolver", "Shotgun", "BLACKLIST\nREWARD", "BLACKLIST\nREWARD", "BLACKLIST\nREWARD", "DAILY\nREWARD" },
+            tiles.Select(t => Text(t, "Name")));
+        Assert.Equal(new[] { "Slide0", "Slide0", "Slide0", "Slide1", "Slide1", "Slide2", "Slide2" }, tiles.Select(t => t.transform.parent.name));
+
+        game.Run("click ItemGun(Clone) 2");
+        Assert.Empty(enabled);
+        game.Run("click ItemGun(Clone) 1");
+        Assert.Equal(2, game.Data.PlayerInfo().CurrentGun);
+        Assert.Equal(new[] { "EnableGun 2" }, enabled);
+        Assert.False(Active("PopupGunInfo"));
+        game.Run("click ItemGun(Clone) 1");
+        Assert.True(Active("PopupGunInfo"));
+        Assert.Equal("Revolver", Text("GunName"));
+
+        game.Run("click NextPage", "click NextPage", "click NextPage", "click NextPage");
+        Assert.Equal("500", Text("AmountConditionRandom"));
+        game.Run("click NextPage", "click NextPage");
+        Assert.Equal("750", Text("AmountConditionRandom"));
+        game.Run("click PreviousPage", "click PreviousPage", "click PreviousPage", "click PreviousPage", "click PreviousPage");
+        Assert.Equal("250", Text("AmountConditionRandom"));
+
+        game.Run("click UnlockRandom", "wait 5");
+        Assert.Equal(1, game.Data.GetGunWithId(3).Active);
+        var player = game.Data.PlayerInfo();
+        Assert.Equal(50, player.Coin);
+        Assert.Equal(3, player.CurrentGun);
+        Assert.Equal("EnableGun 3", enabled.Last());
+        game.Run("click UnlockRandom", "wait 5");
+        Assert.Equal(50, game.Data.PlayerInfo().Coin);
+    }
+}
