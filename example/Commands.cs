@@ -49,7 +49,7 @@ public static class Commands
                     return Show();
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is InvalidOperationException)
+        catch (Exception e)
         {
             return "bad command: " + line + " (" + e.Message + ")";
         }

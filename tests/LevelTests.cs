@@ -37,6 +37,8 @@ public class LevelTests
         Assert.True(Active("Enermy0"));
         game.Run("post InstanceBulletNumber 3", "fire", "wait 0.5", "hit Bullet(Clone) EnermyHead", "wait 0.3");
         Assert.Equal("2", Text("Score"));
+        Assert.Equal("+2", Text("IncreScore"));
+        Assert.Equal("1", Text("HeadShot"));
         Assert.Single(All("Coin(Clone)"));
         Assert.True(Active("Enermy1"));
 
