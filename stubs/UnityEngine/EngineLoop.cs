@@ -162,7 +162,7 @@ namespace UnityEngine
 
         private static void Deactivated(GameObject go)
         {
-            _coroutines.RemoveAll(co => co.Owner.gameObject == go);
+            _coroutines.RemoveAll(co => ReferenceEquals(co.Owner.gameObject, go));
             foreach (var child in go.transform._children.ToArray()) Deactivated(child.gameObject);
         }
 
@@ -172,17 +172,17 @@ namespace UnityEngine
             if (obj is Component component)
             {
                 component._destroyed = true;
-                component.gameObject._components.Remove(component);
-                _coroutines.RemoveAll(co => co.Owner == component);
+                component.gameObject._components.RemoveAll(c => ReferenceEquals(c, component));
+                _coroutines.RemoveAll(co => ReferenceEquals(co.Owner, component));
                 return;
             }
             var go = (GameObject)obj;
             foreach (var child in go.transform._children.ToArray()) Destroy(child.gameObject);
-            go.transform.parent?._children.Remove(go.transform);
+            go.transform.parent?._children.RemoveAll(t => ReferenceEquals(t, go.transform));
             foreach (var c in go._components) c._destroyed = true;
             go._destroyed = true;
-            _objects.Remove(go);
-            _coroutines.RemoveAll(co => co.Owner.gameObject == go);
+            _objects.RemoveAll(o => ReferenceEquals(o, go));
+            _coroutines.RemoveAll(co => ReferenceEquals(co.Owner.gameObject, go));
         }
 
         // Coroutines
@@ -200,7 +200,7 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner) => _coroutines.RemoveAll(co => co.Owner == owner);
+        internal static void StopCoroutines(MonoBehaviour owner) => _coroutines.RemoveAll(co => ReferenceEquals(co.Owner, owner));
 
         private static void Step(Coroutine co)
         {
