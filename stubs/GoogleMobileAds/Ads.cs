@@ -1,7 +1,6 @@
 // Stand-in for the Google Mobile Ads Unity SDK: the members AdsGoogleAdmobController calls. No
 // network: a load with a unit id succeeds at once, and showing a loaded ad raises its events.
 using System;
-using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api
 {
@@ -26,13 +25,7 @@ namespace GoogleMobileAds.Api
 
         public class Builder
         {
-            private readonly List<string> _testDevices = new List<string>();
-
-            public Builder AddTestDevice(string deviceId)
-            {
-                _testDevices.Add(deviceId);
-                return this;
-            }
+            public Builder AddTestDevice(string deviceId) => this;
 
             public AdRequest Build() => new AdRequest();
         }

@@ -1,8 +1,5 @@
 // Stand-in for the Unity engine: built-in components kept as plain state. There is no physics,
 // rendering or audio; contacts reach scripts only through SendMessage from the host.
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public enum RigidbodyType2D
@@ -85,29 +82,18 @@ namespace UnityEngine
         public int pixelWidth { get; set; } = 1080;
         public int pixelHeight { get; set; } = 1920;
 
+        /// <summary>The first enabled, active camera tagged MainCamera.</summary>
         public static Camera main
         {
             get
             {
-                foreach (var go in EngineLoop.Roots())
+                foreach (var go in EngineLoop.Objects())
                 {
-                    var found = Find(go.transform);
-                    if (found != null) return found;
+                    var camera = go.GetComponent<Camera>();
+                    if (camera != null && camera.enabled && go.activeInHierarchy && go.CompareTag("MainCamera")) return camera;
                 }
                 return null;
             }
-        }
-
-        private static Camera Find(Transform t)
-        {
-            var camera = t.GetComponent<Camera>();
-            if (camera != null && camera.enabled && t.gameObject.activeInHierarchy && t.CompareTag("MainCamera")) return camera;
-            foreach (var child in t._children)
-            {
-                camera = Find(child);
-                if (camera != null) return camera;
-            }
-            return null;
         }
 
         private float Width => orthographicSize * 2 * pixelWidth / pixelHeight;
