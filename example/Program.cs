@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Starts a scene as the engine would and reads the console's commands, one a line.
-/// Usage: SCENE [SETTINGS_URL], with SCENE Menu, Level1 or GunStore.
+/// Usage: SCENE [SETTINGS_URL], with SCENE Menu or Level1.
 /// </summary>
 public static class Program
 {
@@ -13,7 +13,7 @@ public static class Program
     {
         if (args.Length == 0)
         {
-            Console.WriteLine("usage: SCENE [SETTINGS_URL] (Menu, Level1 or GunStore)");
+            Console.WriteLine("usage: SCENE [SETTINGS_URL] (Menu or Level1)");
             return;
         }
         Application.persistentDataPath = Path.Combine(Directory.GetCurrentDirectory(), "save");

@@ -21,7 +21,6 @@ public static class Scenes
     {
         SceneManager.RegisterScene("Menu", Menu);
         SceneManager.RegisterScene("Level1", Level1);
-        SceneManager.RegisterScene("GunStore", GunStore);
     }
 
     private static void Menu()
@@ -42,7 +41,7 @@ public static class Scenes
         camera.AddComponent<Camera>();
         var shake = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.1f, 0.2f), new Keyframe(0.2f, 0));
         Add<CameraFollow>(camera, "_target", player.transform, "_backgroundAnim", Go("Background", camera).AddComponent<Animation>(), "_shakeCurve", shake, "SmoothSpeed", 0.1f);
-        GameUI(1);
+        GunStore(GameUI(1));
 
         var stairs = new Transform[3];
         for (int i = 0; i < stairs.Length; i++)
@@ -107,16 +106,17 @@ public static class Scenes
         Add<DamagePopupController>(damagePopup, "_damageTexts", damageTexts);
     }
 
-    private static void GunStore()
+    /// <summary>The gun store: a panel over the level, opened and closed by buttons wired to its SetActive.</summary>
+    private static void GunStore(GameObject hud)
     {
-        _prefabs = Go("Prefabs", null, false);
-        GameUI(1);
         GunStoreController store = null;
-        var canvas = Go("Store");
-        var swipe = Go("ScrollSnap", canvas);
+        var panel = Go("PopupGunStore", hud, false);
+        Btn("Store", hud, () => panel.SetActive(true));
+        Btn("CloseStore", panel, () => panel.SetActive(false));
+        var swipe = Go("ScrollSnap", panel);
         var screenSwipe = Add<ScreenSwipe>(swipe, "_pageCount", 6);
-        Btn("NextPage", canvas, screenSwipe.NextPage);
-        Btn("PreviousPage", canvas, screenSwipe.PreviousPage);
+        Btn("NextPage", panel, screenSwipe.NextPage);
+        Btn("PreviousPage", panel, screenSwipe.PreviousPage);
         var slides = new Transform[6];
         for (int i = 0; i < slides.Length; i++)
         {
@@ -127,26 +127,25 @@ public static class Scenes
         item.AddComponent<Animation>();
         Add<ItemGunController>(item, "_frame", Img("Frame", item), "_body", Img("Body", item), "_name", Label("Name", item),
             "_spriteFrame1", Blank("Frame1"), "_spriteFrame2", Blank("Frame2"));
-        var info = Go("PopupGunInfo", canvas, false);
+        var info = Go("PopupGunInfo", panel, false);
         Add<GunInfoController>(info, "_name", Label("GunName", info), "_gun", Img("GunImage", info));
-        var beam = Go("Beam", canvas);
+        var beam = Go("Beam", panel);
         beam.AddComponent<Animation>();
         beam.AddComponent<SpriteRenderer>();
-        var lamp = Go("Lamp", canvas);
+        var lamp = Go("Lamp", panel);
         lamp.AddComponent<SpriteRenderer>();
-        var offering = Go("Offering", canvas);
+        var offering = Go("Offering", panel);
         var unlock = Btn("UnlockRandom", offering, () => store.UnlockRandom());
         unlock.AddComponent<Animation>();
-        store = Add<GunStoreController>(Go("GunStoreController"), "_scrollSnap", swipe, "_gunInfoPopup", info,
+        store = Add<GunStoreController>(Go("GunStoreController", panel), "_scrollSnap", swipe, "_gunInfoPopup", info,
             "_slide0", slides[0], "_slide1", slides[1], "_slide2", slides[2], "_slide3", slides[3], "_slide4", slides[4], "_slide5", slides[5],
             "_itemGun", item, "_offering", offering, "_lamp", lamp, "_beam", beam, "_atlast", new SpriteAtlas(),
-            "_apocalypse", Sprites("Apocalypse"), "_blacklist", Sprites("Blacklist"), "_daily", Sprites("Daily"),
-            "_default", Sprites("Default"), "_epic", Sprites("Epic"), "_space", Sprites("Space"),
+            "_blacklist", Sprites("Blacklist"), "_daily", Sprites("Daily"), "_default", Sprites("Default"),
             "_amountConditionRandom", Label("AmountConditionRandom", offering, "250"), "_buttonUnlockRandom", unlock.AddComponent<Image>());
     }
 
-    /// <summary>The level's HUD and popups with the GameController that drives them.</summary>
-    private static void GameUI(int level)
+    /// <summary>The level's HUD and popups with the GameController that drives them; returns the HUD's canvas.</summary>
+    private static GameObject GameUI(int level)
     {
         GameController game = null;
         var canvas = Go("Canvas");
@@ -207,7 +206,7 @@ public static class Scenes
             "_body2", Img("Body2", itemBoss), "_statusDefeat", Img("Defeated", itemBoss), "_frame", Img("Frame", itemBoss),
             "_frameDefeat", Blank("FrameDefeat"), "_frameNoDefeat", Blank("FrameNoDefeat"));
         BossListController list = null;
-        var close = Btn("CloseBlackList", bossList, () => list.CloseBlackList(), () => game.CloseBlackList());
+        var close = Btn("CloseBlackList", bossList, () => list.CloseBlackList());
         var claim = Btn("ClaimReward", bossList, () => list.ClaimRewardBossList());
         list = Add<BossListController>(bossList, "_listBossObject", Go("ListBoss", bossList), "_itemBoss", itemBoss,
             "_atlasBoss", new SpriteAtlas(), "_closeButton", close, "_clamButton", claim,
@@ -228,6 +227,7 @@ public static class Scenes
         game = Add<GameController>(Go("GameController"), "_popupNotication", notification, "_popupDailyReward", daily,
             "_popupBossList", bossList, "_gameOverUI", gameOver, "_touchScreen", touchScreen, "_scoreUI", score,
             "_amountCoins", coins, "_increText", incre, "_continueUI", continueUI, "_rewardEffect", rewardEffect, "_level", level);
+        return canvas;
     }
 
     private static GameObject CheckinItem(string name, GameObject parent, int index, out GameObject status, out GameObject fill)
@@ -355,13 +355,10 @@ public static class Scenes
 
     private static Image Img(string name, GameObject parent) => Go(name, parent).AddComponent<Image>();
 
-    private static GameObject Btn(string name, GameObject parent, params UnityAction[] onClick)
+    private static GameObject Btn(string name, GameObject parent, UnityAction onClick)
     {
         var button = Go(name, parent).AddComponent<Button>();
-        foreach (var call in onClick)
-        {
-            button.onClick.AddListener(call);
-        }
+        button.onClick.AddListener(onClick);
         return button.gameObject;
     }
 

@@ -67,6 +67,10 @@ public class LevelTests
         Assert.Equal(1, game.Data.GetBossListDetailWithId(1).Single(d => d.BossId == 1).Defeat);
         Assert.Equal(3, All("Coin(Clone)").Count);
         Assert.True(Active("Teleport"));
+
+        game.Run("post TimeOver", "click Restart", "wait 0.1");
+        Assert.True(Active("PopupBossList"));
+        Assert.True(Active("ClaimReward"));
     }
 
     [Fact]

@@ -61,13 +61,13 @@ public class RewardTests
     [Fact]
     public void BossListShowsItsNumberAndDefeatsAndRefusesTheClaimWhileABossStands()
     {
-        var game = new TestGame("Level1", data => { Seen(data); data.BossDefeat(1, 1); });
+        var game = new TestGame("Level1", Seen);
 
         game.Run("click BlackList");
         Assert.Equal("LIST NO.01", Text("BlackListText"));
-        var items = All("ItemBoss(Clone)");
-        Assert.Equal(new[] { true, false }, items.Select(i => i.transform.Find("Defeated").gameObject.activeSelf));
-        Assert.Equal("Big Bob", Text(items[0], "Name"));
+        var item = All("ItemBoss(Clone)").Single();
+        Assert.False(item.transform.Find("Defeated").gameObject.activeSelf);
+        Assert.Equal("Big Bob", Text(item, "Name"));
         Assert.False(Active("ClaimReward"));
         Find("ClaimReward").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Assert.False(Active("PopupEarnReward"));
@@ -81,8 +81,9 @@ public class RewardTests
     [Fact]
     public void DefeatedListPaysItsSpinAndSpinAgainSkipsTheWonItem()
     {
-        var game = new TestGame("Level1", data => { Seen(data); data.BossDefeat(1, 1); data.BossDefeat(1, 2); });
+        var game = new TestGame("Level1", data => { Seen(data); data.BossDefeat(1, 1); });
         Assert.True(Active("PopupBossList"));
+        Assert.True(All("ItemBoss(Clone)").Single().transform.Find("Defeated").gameObject.activeSelf);
         Assert.Equal(2, game.Data.PlayerInfo().CurrentBlackList);
 
         game.Run("click ClaimReward", "wait 9");

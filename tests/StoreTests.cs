@@ -6,11 +6,12 @@ using static TestGame;
 public class StoreTests
 {
     [Fact]
-    public void GunStoreShowsPagesEquipsPricesAndUnlocksARandomGun()
+    public void GunStoreOpensFromTheLevelShowsPagesEquipsPricesAndUnlocksARandomGun()
     {
-        var game = new TestGame("GunStore", data => { SetPlayer(data, p => p.Coin = 300); data.ActiveGunWithId(2); });
+        var game = new TestGame("Level1", data => { SetPlayer(data, p => { p.CurrentLevel = "Level1"; p.Coin = 300; }); data.ActiveGunWithId(2); });
+        Assert.False(Active("PopupGunStore"));
+        game.Run("click Store", "wait 0.5");
         var enabled = Listen(EventID.EnableGun);
-        game.Run("wait 0.5");
         var tiles = All("ItemGun(Clone)");
         Assert.Equal(new[] { "Pistol", "Revolver", "Shotgun", "BLACKLIST\nREWARD", "BLACKLIST\nREWARD", "BLACKLIST\nREWARD", "DAILY\nREWARD" },
             tiles.Select(t => Text(t, "Name")));
@@ -41,5 +42,9 @@ public class StoreTests
         Assert.Equal("EnableGun 3", enabled.Last());
         game.Run("click UnlockRandom", "wait 5");
         Assert.Equal(50, game.Data.PlayerInfo().Coin);
+        Assert.Equal("Level1", game.Data.PlayerInfo().CurrentLevel);
+        Assert.DoesNotContain("Exception", game.Log);
+        game.Run("click CloseStore");
+        Assert.False(Active("PopupGunStore"));
     }
 }
