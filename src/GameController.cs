@@ -98,6 +98,7 @@ public class GameController : MonoBehaviour, IAdsWatchEnd {
 			ShowDailyRewarded();
 		}
 		_dataService.UpdatePlayCount();
+		GetPlayerInfo();
 		CheckBlackListDefeat();
 		
 		InitSettings();
@@ -120,6 +121,8 @@ public class GameController : MonoBehaviour, IAdsWatchEnd {
 	private void UpdateCoin() {
 		_player.Coin++;
 		_player.CollectCoin++; // number of coins collected
+		_currentCoins++;
+		_previousCoinsAmount = _currentCoins;
 		_amountCoins.text = "" + _player.Coin;
 	}
 
@@ -199,6 +202,7 @@ public class GameController : MonoBehaviour, IAdsWatchEnd {
 	public void RewardedWithVideo() {
 		if (GameMasterAds.Instance.HasReward()) {
 			_typeReward = 2;
+			GameMasterAds.Instance.SetListenerWatchEnd(this);
 			GameMasterAds.Instance.ShowRewardedVideo();
 		}
 	}
@@ -206,6 +210,7 @@ public class GameController : MonoBehaviour, IAdsWatchEnd {
 	public void RewardedCoins() {
 		if (GameMasterAds.Instance.HasReward()) {
 			_typeReward = 3;
+			GameMasterAds.Instance.SetListenerWatchEnd(this);
 			GameMasterAds.Instance.ShowRewardedVideo();
 		}
 	}
@@ -308,6 +313,7 @@ public class GameController : MonoBehaviour, IAdsWatchEnd {
 
 	public void ShowRewardVideo() {
 		_typeReward = 1;
+		GameMasterAds.Instance.SetListenerWatchEnd(this);
 		GameMasterAds.Instance.ShowRewardedVideo();
 	}
 

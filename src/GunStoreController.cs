@@ -137,16 +137,15 @@ public class GunStoreController : MonoBehaviour , OnPageChangeListener
         if (_dataGuns[position].Active == 1)
         {
             _itemLists[position].GunObject.GetComponent<ItemGunController>().ItemFocus();
-            // Focus the new tile before clearing the old one; the saved gun is written both
-            // through the outfits update and through the player record.
-            _dataService.UpdateOutfitsPlayer(_dataGuns[position].Id);
+            // Focus the new tile before clearing the old one; only the stored player's gun is
+            // written, so what was saved since Awake is kept.
+            _dataService.UpdateGunPlayer(_dataGuns[position].Id);
             if (_oldPosition != -1)
             {
                 _itemLists[_oldPosition].GunObject.GetComponent<ItemGunController>().ItemNonFocus();
             }
             _oldPosition = position;
             _player.CurrentGun =_dataGuns[position].Id;
-            _dataService.UpdatePlayer(_player);
             this.PostEvent(EventID.EnableGun, _dataGuns[position].Id);
         }
 

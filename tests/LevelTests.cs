@@ -81,9 +81,11 @@ public class LevelTests
         game.Run("post UpdateCoin", "post UpdateCoin");
         Assert.Equal("12", Text("Coins"));
         Assert.Equal(10, game.Data.PlayerInfo().Coin);
+        game.Run("click RewardedCoins", "wait 1.5");
+        Assert.Equal(47, game.Data.PlayerInfo().Coin);
         game.Run("post NextScene");
         var player = game.Data.PlayerInfo();
-        Assert.Equal(12, player.Coin);
+        Assert.Equal(47, player.Coin);
         Assert.Equal(2, player.CollectCoin);
     }
 
@@ -170,6 +172,7 @@ public class LevelTests
 
         game.Run("click RewardedCoins", "wait 1.5");
         Assert.Equal(40, game.Data.PlayerInfo().Coin);
+        Assert.Equal(1, game.Data.PlayerInfo().PlayCount);
         Assert.Equal("40", Text("Coins"));
     }
 }

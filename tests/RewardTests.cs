@@ -81,10 +81,18 @@ public class RewardTests
     [Fact]
     public void DefeatedListPaysItsSpinAndSpinAgainSkipsTheWonItem()
     {
-        var game = new TestGame("Level1", data => { Seen(data); data.BossDefeat(1, 1); });
+        // No locked outfit is left, so the list's prize is 100 coins and every slot pays coins.
+        var game = new TestGame("Level1", data =>
+        {
+            Seen(data);
+            data.BossDefeat(1, 1);
+            data.GetAllOutfits().ForEach(outfit => data.ActiveOutfitsWithId(outfit.Id));
+        });
         Assert.True(Active("PopupBossList"));
         Assert.True(All("ItemBoss(Clone)").Single().transform.Find("Defeated").gameObject.activeSelf);
-        Assert.Equal(2, game.Data.PlayerInfo().CurrentBlackList);
+        var player = game.Data.PlayerInfo();
+        Assert.Equal(2, player.CurrentBlackList);
+        Assert.Equal(1, player.PlayCount);
 
         game.Run("click ClaimReward", "wait 9");
         Assert.False(Active("PopupBossList"));
@@ -93,15 +101,12 @@ public class RewardTests
         game.Run("click SpinAgain", "wait 8");
         Assert.False(Active("PopupEarnReward"));
         var second = Focused().Single(item => item != won);
+        Assert.Equal(int.Parse(Text(second, "Amount").TrimStart('+')), game.Data.PlayerInfo().Coin);
 
-        if (second.name == "RewardCoin(Clone)")
-        {
-            Assert.Equal(int.Parse(Text(second, "Amount").TrimStart('+')), game.Data.PlayerInfo().Coin);
-        }
-        else
-        {
-            Assert.Equal(1, game.Data.GetAllOutfits().Single(o => o.Name == Text(second, "Name")).Active);
-        }
+        // A later continue video reaches the game, not the closed reward popup.
+        var continued = Listen(DemoObserver.EventID.ContinueGame);
+        game.Run("post OnPlayerHit", "wait 0.6", "click Continue", "wait 0.1");
+        Assert.Single(continued);
     }
 
     private static GameObject[] Focused() => EngineLoop.Objects()
