@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using GoogleMobileAds.Api;
 using Xunit;
 
@@ -13,12 +14,17 @@ public class AdsTests
         public void OnCloseVideo() => Calls.Add("closed");
     }
 
+    private static object Field(object owner, string name) =>
+        owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+
     [Fact]
     public void BannerInterstitialAndRewardedCallbacksReachTheListener()
     {
         var game = new TestGame(null);
         var ads = GameMasterAds.Instance;
-        Assert.Contains("HandleAdLoaded event received", TestGame.Everything);
+        // The banner is loaded once for the run, by whichever test first used the ads: check the one
+        // that the run holds.
+        Assert.True(((BannerView)Field(Field(ads, "_admob"), "_bannerView")).IsLoaded());
         var watcher = new WatchEnd();
         ads.SetListenerWatchEnd(watcher);
 

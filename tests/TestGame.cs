@@ -49,9 +49,6 @@ public sealed class TestGame
 
     public DataService Data { get; }
 
-    /// <summary>Everything the tests' process printed.</summary>
-    public static string Everything => _log.ToString();
-
     /// <summary>What was printed since the scene was asked for.</summary>
     public string Log => _log.ToString().Substring(_logStart);
 

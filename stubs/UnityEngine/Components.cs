@@ -5,14 +5,12 @@ namespace UnityEngine
     public enum RigidbodyType2D
     {
         Dynamic,
-        Kinematic,
-        Static
+        Kinematic
     }
 
     public enum ForceMode2D
     {
-        Force,
-        Impulse
+        Force
     }
 
     public class Rigidbody2D : Component
@@ -78,9 +76,9 @@ namespace UnityEngine
     /// <summary>An orthographic camera; its size and pixel dimensions are fields of the stand-in.</summary>
     public class Camera : Behaviour
     {
-        public float orthographicSize { get; set; } = 5;
-        public int pixelWidth { get; set; } = 1080;
-        public int pixelHeight { get; set; } = 1920;
+        public float orthographicSize { get; } = 5;
+        public int pixelWidth { get; } = 1080;
+        public int pixelHeight { get; } = 1920;
 
         /// <summary>The first enabled, active camera tagged MainCamera.</summary>
         public static Camera main
@@ -194,14 +192,17 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public bool isPlaying { get; private set; }
 
-        public void Play() => isPlaying = true;
+        public void Play()
+        {
+        }
 
         public void PlayOneShot(AudioClip clip)
         {
         }
 
-        public void Stop() => isPlaying = false;
+        public void Stop()
+        {
+        }
     }
 }

@@ -48,7 +48,7 @@ namespace UnityEngine
         public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "save");
 
         /// <summary>The program's folder, which holds assets/ as an Android package does.</summary>
-        public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
+        public static string dataPath { get; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
     }
 
     /// <summary>Reads a packaged file: jar:file://A!/B is the file A/B.</summary>

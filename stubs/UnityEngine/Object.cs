@@ -110,7 +110,7 @@ namespace UnityEngine
 
         public GameObject gameObject => _gameObject;
         public Transform transform => _gameObject.transform;
-        public override string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
+        public override string name => _gameObject.name;
         public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
@@ -155,9 +155,7 @@ namespace UnityEngine
 
         public Vector3 right => _rotation * Vector3.right;
 
-        public Transform parent { get { return _parent; } set { SetParent(value); } }
-
-        public int childCount => _children.Count;
+        public Transform parent => _parent;
 
         internal void CopyPose(Transform other)
         {

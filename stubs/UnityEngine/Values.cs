@@ -19,9 +19,6 @@ namespace UnityEngine
 
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
-        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-
-        public override string ToString() => "(" + x.ToString("F2") + ", " + y.ToString("F2") + ")";
     }
 
     public struct Vector3
@@ -52,14 +49,7 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
-        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-
-        public override bool Equals(object other) => other is Vector3 v && x == v.x && y == v.y && z == v.z;
-
-        public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2;
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
@@ -70,8 +60,6 @@ namespace UnityEngine
             if (distance <= maxDistanceDelta || distance == 0) return target;
             return current + delta / distance * maxDistanceDelta;
         }
-
-        public override string ToString() => "(" + x.ToString("F2") + ", " + y.ToString("F2") + ", " + z.ToString("F2") + ")";
     }
 
     public struct Quaternion
@@ -199,12 +187,10 @@ namespace UnityEngine
 
     public struct Bounds
     {
-        public Vector3 center;
         public Vector3 size;
 
         public Bounds(Vector3 center, Vector3 size)
         {
-            this.center = center;
             this.size = size;
         }
     }
