@@ -18,7 +18,6 @@ namespace UnityEngine
         public static Vector2 zero => new Vector2(0, 0);
 
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-
     }
 
     public struct Vector3
