@@ -247,7 +247,7 @@ public class BossController : MonoBehaviour
         }
         else
         {
-            rotation = new Quaternion(0, 0, 0, 0);
+            rotation = Quaternion.identity;
         }
         transform.rotation = rotation;
         _direction *= -1;
@@ -268,7 +268,7 @@ public class BossController : MonoBehaviour
             // foot clip.
             if (_isPlayFootAudio)
             {
-                _jumpPoint.PlayJumpEffect();
+                _jumpPoint.PlayJumpSound();
                 SoundManager.instance.PlayOneShot(_footClip);
             }
             else
@@ -360,7 +360,7 @@ public class BossController : MonoBehaviour
         _rb.gravityScale = 3;
         if (transform.rotation != Quaternion.identity)
         {
-            var rotation = new Quaternion(0, 0, 0, 0);
+            var rotation = Quaternion.identity;
             transform.rotation = rotation;
             _rb.AddForce(transform.right * UnityEngine.Random.Range(80f, 150f) + Vector3.up * UnityEngine.Random.Range(500f, 800f), ForceMode2D.Force);
             _rb.AddTorque(UnityEngine.Random.Range(-800f, -600f), ForceMode2D.Force);

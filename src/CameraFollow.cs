@@ -88,8 +88,8 @@ public class CameraFollow : MonoBehaviour
             time += Time.deltaTime;
             yield return null;
         }
-        // The shake ends with x set to 0, and following resumes.
-        posistion.x = 0;
+        // The shake ends with x back at the origin, and following resumes.
+        posistion.x = _originPos.x;
         transform.position = posistion;
         _isMove = true;
     }

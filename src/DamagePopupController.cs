@@ -33,13 +33,12 @@ public class DamagePopupController : MonoBehaviour
 
     IEnumerator ShowDamage(int damage)
     {
-        // Popups are used in pool order; at most _damageTexts.Length hits can be shown between
-        // resets.
+        // Popups are used in pool order; after the last one the pool starts again at the first.
         _damageTextScripts[_currentDamageText].ShowDamageText(damage);
        
         // Keeps this hit's slot, because later hits advance the counter during the wait.
         int index = _currentDamageText;
-        _currentDamageText++;
+        _currentDamageText = (_currentDamageText + 1) % _damageTexts.Length;
         
         yield return new WaitForSeconds(1.0f);
        

@@ -20,6 +20,7 @@ public class DataService
 			// if it doesn't ->
 			// open StreamingAssets directory and load the db ->
 
+#if UNITY_ANDROID && !UNITY_EDITOR
 	        var loadDb = new WWW("jar:file://" + Application.dataPath + "!/assets/" + DatabaseName);  // this is the path to your StreamingAssets in android
 			// This loop blocks the calling thread until the read from the packaged assets
 			// finishes, so the bytes are complete before they are written out.
@@ -27,6 +28,10 @@ public class DataService
 
 			// then save to Application.persistentDataPath
 			File.WriteAllBytes(dbPath, loadDb.bytes);
+#else
+			// Elsewhere StreamingAssets is a plain folder.
+			File.Copy(Path.Combine(Application.streamingAssetsPath, DatabaseName), dbPath);
+#endif
             Debug.Log("Database written");
 
         }

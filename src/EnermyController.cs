@@ -129,7 +129,7 @@ public class EnermyController : MonoBehaviour
         // torque.
         if (transform.rotation != Quaternion.identity)
         {
-            Quaternion newRotation = new Quaternion(0, 0, 0, 0);
+            Quaternion newRotation = Quaternion.identity;
             transform.rotation = newRotation;
 
             _rb.AddForce(transform.right * UnityEngine.Random.Range(80f, 150f) + Vector3.up * UnityEngine.Random.Range(500f, 800f), ForceMode2D.Force);

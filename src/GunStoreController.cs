@@ -49,7 +49,7 @@ public class GunStoreController : MonoBehaviour , OnPageChangeListener
     }
     /// <summary>
     /// Tiles are built one per 0.05 s, so a click or page change can arrive before every page is
-    /// filled; only guns on pages 0–2 get a tile.
+    /// filled; guns on pages 0–5 get a tile.
     /// </summary>
     IEnumerator InitUIStore()
     {
@@ -58,7 +58,7 @@ public class GunStoreController : MonoBehaviour , OnPageChangeListener
         for (int i = 0; i < datas.Count; i++)
         {
             var gun = datas[i];
-            if (gun.PageNum == 0 || gun.PageNum == 1 || gun.PageNum == 2 )
+            if (gun.PageNum == 0 || gun.PageNum == 1 || gun.PageNum == 2 || gun.PageNum == 3 || gun.PageNum == 4 || gun.PageNum == 5)
             {
                 // Captured per tile so each click handler keeps its own index; position is the
                 // index into both _itemLists and _dataGuns, which are only ever appended in step.
@@ -66,8 +66,6 @@ public class GunStoreController : MonoBehaviour , OnPageChangeListener
                 index += 1;
                 GameObject itemGun = Instantiate(_itemGun);
                 Color32 color32 = new Color32(234, 183, 91, 255);
-                // Cases 3–5 never run here because of the page filter above; they only matter if
-                // that filter is widened.
                 switch (gun.PageNum)
                 {
                     case 0:
@@ -292,8 +290,7 @@ public class GunStoreController : MonoBehaviour , OnPageChangeListener
         List<GunInfo> itemGunActives = new List<GunInfo>();
 		for (int i = 0; i < _itemLists.Count; i++)
 		{
-            // Candidates are the locked guns on the current page only; on pages 4 and 5 _itemLists
-            // has no entries, so nothing is ever picked there.
+            // Candidates are the locked guns on the current page only.
             if (_itemLists[i].Page == _pageCurrent && _itemLists[i].Active == 0)
             {
                 itemGunActives.Add(_itemLists[i]);
@@ -316,8 +313,7 @@ public class GunStoreController : MonoBehaviour , OnPageChangeListener
         StartCoroutine(AnimationRandomGun(itemGunActives));
     }
     /// <summary>
-    /// Highlights a random candidate about every 0.1 s; elapsedTime adds only one frame's deltaTime
-    /// per step, so the loop runs far longer than 0.5 s, e.g. about 30 steps at 60 fps.
+    /// Highlights a random candidate about every 0.1 s for about 0.5 s, five steps.
     /// </summary>
     IEnumerator AnimationRandomGun(List<GunInfo> datas)
     {
@@ -326,16 +322,15 @@ public class GunStoreController : MonoBehaviour , OnPageChangeListener
         float elapsedTime = 0;
         while (elapsedTime < 0.5f)
         {
-            // The same tile can be drawn twice in a row, so it is highlighted and then cleared in
-            // the same step.
+            // The same tile can be drawn twice in a row; it then stays highlighted.
             position = UnityEngine.Random.Range(0, datas.Count);
             datas[position].GunObject.GetComponent<ItemGunController>().itemFocusAnimation();
-            if (oldPosition != -1)
+            if (oldPosition != -1 && oldPosition != position)
             {
                 datas[oldPosition].GunObject.GetComponent<ItemGunController>().ItemNonFocus();
             }
             oldPosition = position;
-            elapsedTime += Time.deltaTime;
+            elapsedTime += 0.1f;
             yield return new WaitForSeconds(0.1f);
             yield return new WaitForEndOfFrame();
         }

@@ -36,10 +36,11 @@ public class ItemOutfitsController : MonoBehaviour
         _body2.sprite = spriteAtlas.GetSprite(_obj.PathSprite2);
         _body1.SetNativeSize();
         _body2.SetNativeSize();
-        // Only unlocked outfits reset body colours; locked ones darken them, and the view is never
-        // reset before reuse.
+        // Unlocked outfits reset body colours; locked ones darken them and show their progress.
         if(_obj.Active==1){
             _frame.sprite = _spriteFrame1;
+            _body1.color = new Color32(255, 255, 255, 255);
+            _body2.color = new Color32(255, 255, 255, 255);
             _body.localScale = Vector3.one;
             _condition.gameObject.SetActive(false);
             _frame.color = color32;
@@ -61,6 +62,7 @@ public class ItemOutfitsController : MonoBehaviour
                 _condition.gameObject.SetActive(false);
                 _body.localScale = Vector3.one;
             }else{
+                _condition.gameObject.SetActive(true);
                 _body.localScale = new Vector3(0.7f, 0.7f,0.7f);
             }
         }

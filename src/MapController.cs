@@ -51,17 +51,17 @@ public class MapController : MonoBehaviour
 
         _particle.Play();
 
-        StartCoroutine(DisableBounce());
+        StartCoroutine(DisableBounce(_particle));
     }
 
-    IEnumerator DisableBounce()
+    IEnumerator DisableBounce(ParticleSystem particle)
     {
         // The landing effect bounces for 0.2 s, then bounce is set to zero.
         yield return new WaitForSeconds(0.2f);
 
         // CollisionModule is a view onto the particle system, so setting bounce on this copy
         // changes the live effect.
-        ParticleSystem.CollisionModule col = _particle.collision;
+        ParticleSystem.CollisionModule col = particle.collision;
 
         col.bounce = 0;
     }

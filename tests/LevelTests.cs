@@ -63,7 +63,13 @@ public class LevelTests
         Assert.Equal(new[] { "-20", "-20", "-20" }, All("DamageText").Select(go => go.GetComponent<UnityEngine.UI.Text>().text));
         Assert.False(Active("Teleport"));
 
+        // More hits than popups before a jump point: the pool starts again at the first popup.
+        for (int i = 0; i < 4; i++)
+        {
+            EventDispatcher.Instance.PostEvent(EventID.OnBossHit, new BossHpMessage(1, false, false));
+        }
         game.Run("wait 1.5", "fire", "wait 0.5", "hit Bullet(Clone) BossBody");
+        Assert.DoesNotContain("Exception", game.Log);
         Assert.Equal(1, game.Data.GetBossListDetailWithId(1).Single(d => d.BossId == 1).Defeat);
         Assert.Equal(3, All("Coin(Clone)").Count);
         Assert.True(Active("Teleport"));
