@@ -35,8 +35,8 @@ public class MenuPresenter : MenuContract.IPresenter
                 // gives JsonHelper an object with an Items field.
                 string arrayJson = "{\"Items\":" + uwr.downloadHandler.text + "}";
 
-                Config[] settingAPIs = JsonHelper.FromJson<Config>(arrayJson);
-                _view.OnSettingsSuccess(settingAPIs);
+                Config[] configs = JsonHelper.FromJson<Config>(arrayJson);
+                _view.OnSettingsSuccess(configs);
             }
         }
     }
