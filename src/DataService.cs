@@ -35,8 +35,7 @@ public class DataService
             Debug.Log("Database written");
 
         }
-		var dbUri = dbPath;
-		_connection = new SQLiteConnection(dbUri, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
+		_connection = new SQLiteConnection(dbPath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
 		string url = "jar:file://" + Application.dataPath + "!/assets/" + DatabaseName;
 		Debug.Log(url);
     }
@@ -119,10 +118,10 @@ public class DataService
 
     public void ActiveOutfitsWithId(int id)
     {
-        var Outfits = _connection.Table<Outfits>().Where(x => x.Id == id).First();
-		Outfits.Active = 1;
-        Outfits.New = 1;
-        _connection.Update(Outfits);
+        var outfits = _connection.Table<Outfits>().Where(x => x.Id == id).First();
+		outfits.Active = 1;
+        outfits.New = 1;
+        _connection.Update(outfits);
     }
 
     public List<Checkin> GetListCheckin()
@@ -162,14 +161,14 @@ public class DataService
 		return _connection.Table<GunStore>().Where(x => x.Id == bossListOutfitOrGunId).First();
     }
 
-    public List<Outfits> GetAllOutfitsPageDeactive(int i, int i1, int i2)
+    public List<Outfits> GetAllOutfitsPageDeactive(int page1, int page2, int page3)
     {
-        return _connection.Table<Outfits>().Where(x=>x.PageNum == i || x.PageNum == i1 || x.PageNum == i2).Where(x=>x.Active == 0).ToList();
+        return _connection.Table<Outfits>().Where(x=>x.PageNum == page1 || x.PageNum == page2 || x.PageNum == page3).Where(x=>x.Active == 0).ToList();
     }
 
-    public List<GunStore> GetAllGunsPageDeactive(int i, int i1, int i2)
+    public List<GunStore> GetAllGunsPageDeactive(int page1, int page2, int page3)
     {
-        return _connection.Table<GunStore>().Where(x=>x.PageNum == i || x.PageNum == i1 || x.PageNum == i2).Where(x=>x.Active == 0).ToList();
+        return _connection.Table<GunStore>().Where(x=>x.PageNum == page1 || x.PageNum == page2 || x.PageNum == page3).Where(x=>x.Active == 0).ToList();
     }
 
     public List<GunStore> GetGunsWithTypeCondition(int type)
@@ -213,9 +212,9 @@ public class DataService
 		// One active gun is left out of the count. For example, 4 active guns give a
 		// CurrentCondition of 3.
 		count--;
-		List<Outfits> outfitss = GetOutfitsWithTypeCondition(1);
-		for (int i = 0; i < outfitss.Count; i++) {
-			Outfits outfits = outfitss[i];
+		List<Outfits> outfitsList = GetOutfitsWithTypeCondition(1);
+		for (int i = 0; i < outfitsList.Count; i++) {
+			Outfits outfits = outfitsList[i];
 			outfits.CurrentCondition = count;
 			_connection.Update(outfits);
 			CheckOutfitsCondition(outfits);
@@ -231,14 +230,14 @@ public class DataService
 
     public void UpdateHeadShotOutFitsCondition()
     {
-        var Outfitss = GetOutfitsWithTypeCondition(3);
+        var outfitsList = GetOutfitsWithTypeCondition(3);
         var player = PlayerInfo ();
-        for (int i = 0; i < Outfitss.Count; i++)
+        for (int i = 0; i < outfitsList.Count; i++)
         {
-			Outfits Outfits = Outfitss[i];
-			Outfits.CurrentCondition = player.HeadShot;
-			_connection.Update(Outfits);
-			CheckOutfitsCondition(Outfits);
+			Outfits outfits = outfitsList[i];
+			outfits.CurrentCondition = player.HeadShot;
+			_connection.Update(outfits);
+			CheckOutfitsCondition(outfits);
         }
     }
 
@@ -248,13 +247,13 @@ public class DataService
         // The incremented count is saved before the outfits read it, so both records agree.
         player.PlayCount ++;
         _connection.Update(player);
-        var Outfitss = GetOutfitsWithTypeCondition(2);
-        for (int i = 0; i < Outfitss.Count; i++)
+        var outfitsList = GetOutfitsWithTypeCondition(2);
+        for (int i = 0; i < outfitsList.Count; i++)
         {
-			Outfits Outfits = Outfitss[i];
-            Outfits.CurrentCondition = player.PlayCount;
-            _connection.Update(Outfits);
-			CheckOutfitsCondition(Outfits);
+			Outfits outfits = outfitsList[i];
+            outfits.CurrentCondition = player.PlayCount;
+            _connection.Update(outfits);
+			CheckOutfitsCondition(outfits);
         }
     }
 
@@ -263,17 +262,17 @@ public class DataService
         var player = PlayerInfo ();
         player.CurrentLevel = level;
         _connection.Update(player);
-        var Outfitss = GetOutfitsWithTypeCondition(4);
-        for (int i = 0; i < Outfitss.Count; i++)
+        var outfitsList = GetOutfitsWithTypeCondition(4);
+        for (int i = 0; i < outfitsList.Count; i++)
         {
 			// For example, "Level12" gives 12. A name whose remainder is not an integer throws,
 			// but only after the player's level has already been saved above, and only when a type
 			// 4 outfit is still locked.
 			int levelNum = int.Parse(level.Replace("Level", string.Empty));
-			Outfits Outfits = Outfitss[i];
-            Outfits.CurrentCondition = levelNum;
-            _connection.Update(Outfits);
-            CheckOutfitsCondition(Outfits);
+			Outfits outfits = outfitsList[i];
+            outfits.CurrentCondition = levelNum;
+            _connection.Update(outfits);
+            CheckOutfitsCondition(outfits);
         }
     }
 
@@ -283,13 +282,13 @@ public class DataService
     public void UpdateCoinCondition()
     {
         var player = PlayerInfo ();
-        var Outfitss = GetOutfitsWithTypeCondition(5);
-        for (int i = 0; i < Outfitss.Count; i++)
+        var outfitsList = GetOutfitsWithTypeCondition(5);
+        for (int i = 0; i < outfitsList.Count; i++)
         {
-			Outfits Outfits = Outfitss[i];
-			Outfits.CurrentCondition = player.CollectCoin;
-			_connection.Update(Outfits);
-			CheckOutfitsCondition(Outfits);
+			Outfits outfits = outfitsList[i];
+			outfits.CurrentCondition = player.CollectCoin;
+			_connection.Update(outfits);
+			CheckOutfitsCondition(outfits);
         }
 
     }
@@ -307,13 +306,13 @@ public class DataService
     public void UpdateShootBulletsCondition()
     {
 		var player = PlayerInfo ();
-		var Outfitss = GetOutfitsWithTypeCondition(6);
-		for (int i = 0; i < Outfitss.Count; i++)
+		var outfitsList = GetOutfitsWithTypeCondition(6);
+		for (int i = 0; i < outfitsList.Count; i++)
 		{
-			Outfits Outfits = Outfitss[i];
-			Outfits.CurrentCondition = player.ShootBullets;
-			_connection.Update(Outfits);
-			CheckOutfitsCondition(Outfits);
+			Outfits outfits = outfitsList[i];
+			outfits.CurrentCondition = player.ShootBullets;
+			_connection.Update(outfits);
+			CheckOutfitsCondition(outfits);
 		}
     }
 
@@ -322,13 +321,13 @@ public class DataService
 		var player = PlayerInfo ();
 		player.DaysPlay ++;
 		_connection.Update(player);
-		List<Outfits> Outfitss = GetOutfitsWithTypeCondition(7);
-		for (int i = 0; i < Outfitss.Count; i++)
+		List<Outfits> outfitsList = GetOutfitsWithTypeCondition(7);
+		for (int i = 0; i < outfitsList.Count; i++)
 		{
-			Outfits Outfits = Outfitss[i];
-			Outfits.CurrentCondition = player.DaysPlay;
-			_connection.Update(Outfits);
-			CheckOutfitsCondition(Outfits);
+			Outfits outfits = outfitsList[i];
+			outfits.CurrentCondition = player.DaysPlay;
+			_connection.Update(outfits);
+			CheckOutfitsCondition(outfits);
 		}
     }
 
@@ -347,13 +346,13 @@ public class DataService
 	/// Each Config is mapped to a Settings row. InsertOrReplace overwrites a row with the same
 	/// primary key instead of adding a duplicate.
 	/// </summary>
-	public void InsertOrReplace(Config configs)
+	public void InsertOrReplace(Config config)
 	{
 		var setting = new Settings ();
-		setting.Id = configs.id;
-		setting.Name = configs.key_name;
-		setting.ValueInt = configs.int_value;
-		setting.ValueString = configs.string_value;
+		setting.Id = config.id;
+		setting.Name = config.key_name;
+		setting.ValueInt = config.int_value;
+		setting.ValueString = config.string_value;
 		_connection.InsertOrReplace (setting);
 	}
 }
