@@ -45,21 +45,21 @@ public class RewardBosslistController : MonoBehaviour, IAdsWatchEnd
 
         if (bossList.RewardType == 1)
         {
-            List<Outfits> outfitses = _dataService.GetAllOutfitsPageDeactive(0, 1, 2);
-            if (outfitses.Count == 0)
+            List<Outfits> outfits = _dataService.GetAllOutfitsPageDeactive(0, 1, 2);
+            if (outfits.Count == 0)
             {
                 // There is no eligible item, so slot 0 holds 100 coins and NoThank pays coins
                 // instead of unlocking something.
                 _enableCoin100 = true;
-                GameObject outfitObj = Instantiate(_itemCoin);
-                outfitObj.transform.SetParent(_container.transform);
-                outfitObj.transform.localScale = Vector3.one;
-                outfitObj.GetComponent<RewardCoinController>().FillInfo(100);
-                _listItem.Add(outfitObj);
+                GameObject coinObject100 = Instantiate(_itemCoin);
+                coinObject100.transform.SetParent(_container.transform);
+                coinObject100.transform.localScale = Vector3.one;
+                coinObject100.GetComponent<RewardCoinController>().FillInfo(100);
+                _listItem.Add(coinObject100);
             }
             else
             {
-                Outfits outfit = outfitses[UnityEngine.Random.Range(0, outfitses.Count)];
+                Outfits outfit = outfits[UnityEngine.Random.Range(0, outfits.Count)];
                 _rewardId = outfit.Id;
                 GameObject outfitObj = Instantiate(_itemOutfits);
                 outfitObj.transform.SetParent(_container.transform);
@@ -87,11 +87,11 @@ public class RewardBosslistController : MonoBehaviour, IAdsWatchEnd
             else
             {
                 _enableCoin100 = true;
-                GameObject outfitObj = Instantiate(_itemCoin);
-                outfitObj.transform.SetParent(_container.transform);
-                outfitObj.transform.localScale = Vector3.one;
-                outfitObj.GetComponent<RewardCoinController>().FillInfo(100);
-                _listItem.Add(outfitObj);
+                GameObject coinObject100 = Instantiate(_itemCoin);
+                coinObject100.transform.SetParent(_container.transform);
+                coinObject100.transform.localScale = Vector3.one;
+                coinObject100.GetComponent<RewardCoinController>().FillInfo(100);
+                _listItem.Add(coinObject100);
             }
 
 
