@@ -360,8 +360,7 @@ public class BossController : MonoBehaviour
         _rb.gravityScale = 3;
         if (transform.rotation != Quaternion.identity)
         {
-            var rotation = Quaternion.identity;
-            transform.rotation = rotation;
+            transform.rotation = Quaternion.identity;
             _rb.AddForce(transform.right * UnityEngine.Random.Range(80f, 150f) + Vector3.up * UnityEngine.Random.Range(500f, 800f), ForceMode2D.Force);
             _rb.AddTorque(UnityEngine.Random.Range(-800f, -600f), ForceMode2D.Force);
         }

@@ -30,7 +30,7 @@ public class EnermyController : MonoBehaviour
     [SerializeField]
     private Transform _hitEffect;
     private ParticleSystem _hitParticle;
-    private Quaternion rotation;
+    private Quaternion _startRotation;
 
     [SerializeField]
     private GameObject _circleHitEffect;
@@ -68,7 +68,7 @@ public class EnermyController : MonoBehaviour
 
         // This is the starting rotation, captured once. The hit effect direction is chosen from
         // this value, not from the current rotation.
-        rotation = transform.rotation;
+        _startRotation = transform.rotation;
     }
 
     private void PlayHitEffect(HitMessage message)
@@ -95,14 +95,14 @@ public class EnermyController : MonoBehaviour
 
     private void RandomColor()
     {
-        Color _color = new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, 1);
+        Color color = new Color(UnityEngine.Random.value, UnityEngine.Random.value, UnityEngine.Random.value, 1);
 
-        _body.GetComponent<SpriteRenderer>().color = _color;
+        _body.GetComponent<SpriteRenderer>().color = color;
 
-        _hitParticle.startColor = _color;
-        _hitEffect.GetChild(0).GetComponent<ParticleSystem>().startColor = _color;
+        _hitParticle.startColor = color;
+        _hitEffect.GetChild(0).GetComponent<ParticleSystem>().startColor = color;
 
-        _circleHitEffectScript.SetColor(_color);
+        _circleHitEffectScript.SetColor(color);
     }
 
     private void EnermyAppearance()
@@ -129,8 +129,7 @@ public class EnermyController : MonoBehaviour
         // torque.
         if (transform.rotation != Quaternion.identity)
         {
-            Quaternion newRotation = Quaternion.identity;
-            transform.rotation = newRotation;
+            transform.rotation = Quaternion.identity;
 
             _rb.AddForce(transform.right * UnityEngine.Random.Range(80f, 150f) + Vector3.up * UnityEngine.Random.Range(500f, 800f), ForceMode2D.Force);
             _rb.AddTorque(UnityEngine.Random.RandomRange(-800f, -600f));
@@ -173,7 +172,7 @@ public class EnermyController : MonoBehaviour
             _hitEffect.SetParent(null);
 
             // The two facings aim the spray 180 degrees apart around Y.
-            if (rotation != Quaternion.identity)
+            if (_startRotation != Quaternion.identity)
             {
                 _hitEffect.eulerAngles = new Vector3(-60, 270, 0);
             }

@@ -70,7 +70,7 @@ public class GunStoreController : MonoBehaviour , OnPageChangeListener
                 {
                     case 0:
                         itemGun.transform.SetParent(_slide0);
-                        color32 = new Color32(234, 183, 91, 255); ;
+                        color32 = new Color32(234, 183, 91, 255);
                         break;
                     case 1:
                         itemGun.transform.SetParent(_slide1);
@@ -78,7 +78,7 @@ public class GunStoreController : MonoBehaviour , OnPageChangeListener
                         break;
                     case 2:
                         itemGun.transform.SetParent(_slide2);
-                        color32 = new Color32(134, 114, 239, 255); ;
+                        color32 = new Color32(134, 114, 239, 255);
                         break;
                     case 3:
                         itemGun.transform.SetParent(_slide3);

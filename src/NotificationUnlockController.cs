@@ -47,6 +47,6 @@ public class NotificationUnlockController : MonoBehaviour
 
 	public void Close ()
 	{
-		base.gameObject.SetActive (false);
+		gameObject.SetActive (false);
 	}
 }
